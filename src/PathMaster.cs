@@ -1,0 +1,184 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Builds the node graph from child zones and single nodes, and finds paths for movers.
+/// </summary>
+public class PathMaster : MonoBehaviour {
+	
+	public PathNode nodePrefab;
+	static PathNode nodePrefabS;
+	
+	public bool drawWaypoints;
+	
+	public int[] gridDimensions = new int[] {20, 20};
+	public float gridSpacing = 50;
+	
+	static List<PathNode> sources = null;
+	
+	static public List<PathNode> solvedPath = new List<PathNode>();
+	
+	static float maxDistFromNode;
+	
+	static List<PathFinder> currentMovers;
+	
+	void Awake() {
+	}
+	
+	void Start () {
+		Debug.Log("pathing");
+		drawWaypoints = false;
+		
+		// Used first as a plain distance for zone spacing, then squared below.
+		maxDistFromNode = 15.0f;
+		sources = new List<PathNode>();
+		
+		foreach (Transform t in transform) {
+			Debug.Log(t.name);
+			NodeZone nz = t.GetComponent<NodeZone>();
+			if (nz != null) {
+				sources.AddRange(nz.GetNodes(maxDistFromNode));
+			} else {
+				sources.Add(t.gameObject.AddComponent<PathNode>());
+			}
+		}
+		
+		// From here on maxDistFromNode is a squared distance for every comparison.
+		maxDistFromNode *= maxDistFromNode;
+		
+		AStarHelper.layerMaskBdg = 1 << LayerMask.NameToLayer("Buildings");
+		CalcPaths();
+		
+		nodePrefabS = nodePrefab;
+		currentMovers = new List<PathFinder>();
+	}
+	
+	void OnDrawGizmos () {
+	}
+	
+	public void Draw (int startPoint, int endPoint, Color inColor) {
+		Debug.DrawLine(sources[startPoint].Position, sources[endPoint].Position, inColor);
+	}
+	
+	
+	static int Closest (List<PathNode> inNodes, Vector3 toPoint) {
+		int closestIndex = -1;
+		float minDistance = float.MaxValue;
+		for (int i = 0; i < inNodes.Count; i++) {
+			if (AStarHelper.Invalid<PathNode>(inNodes[i])) {
+				continue;
+			}
+			float distance = (inNodes[i].Position - toPoint).magnitude;
+			// Ties and zero distances also replace the best, so the last such node wins.
+			if (distance != 0 && distance > minDistance) continue;
+			
+			minDistance = distance;
+			closestIndex = i;
+		}
+		return closestIndex;
+	}
+	
+	static public List<Vector3> GetPathFrom (Vector3 start, Vector3 end) {
+		return GetPathFrom(start, end, 0);
+	}
+	
+	static public List<Vector3> GetPathFrom (Vector3 start, Vector3 end, float castRadius) {
+		// Pulls an out-of-reach end point to the edge of the nearest valid node's range.
+		end = MakeValidPoint(end);
+		// Temporary start and end nodes are added to the graph on every call and never removed,
+		// only marked blocked.
+		PathNode node1 = (PathNode) Instantiate(nodePrefabS, start, Quaternion.identity);
+		PathNode node2 = (PathNode) Instantiate(nodePrefabS, end, Quaternion.identity);
+		
+		sources = PathNode.AddNode(sources, node1, maxDistFromNode);
+		sources = PathNode.AddNode(sources, node2, maxDistFromNode);
+		
+		int closestToStartIndex = sources.IndexOf(node1);
+		int closestToEndIndex = sources.IndexOf(node2);
+		
+		if (closestToStartIndex == -1 || closestToEndIndex == -1) {
+			return null;
+		}
+		
+		solvedPath.Clear();
+		solvedPath = AStarHelper.Calculate<PathNode>(sources[closestToStartIndex], sources[closestToEndIndex], castRadius);
+		if (solvedPath == null) {
+			solvedPath = new List<PathNode>();
+			return null;
+		}
+		
+		List<Vector3> path = new List<Vector3>();
+		
+		Vector3 last = Vector3.zero;
+		foreach (PathNode n in solvedPath) {
+			if (last != Vector3.zero) {
+				Debug.DrawLine(last, n.Position, Color.black, 10);
+			}
+			last = n.Position;
+			path.Add(n.Position);
+		}
+		
+		// Blocked so later searches do not route through these temporary nodes.
+		node1.isBlocked = true;
+		node2.isBlocked = true;
+		
+		return path;
+	}
+	
+	static Vector3 MakeValidPoint (Vector3 pos) {
+		Vector3 diff = Vector3.zero;
+		Vector3 best = Vector3.zero;
+		float dist = float.PositiveInfinity;
+		
+		foreach (PathNode pn in sources) {
+			if (pn.Invalid) continue;
+			
+			Vector3 _diff = pos - pn.Position;
+			float nDist = _diff.sqrMagnitude;
+			
+			//still usable?
+			if (nDist < maxDistFromNode)
+				return pos;
+			
+			if (nDist < dist) {
+				dist = nDist;
+				best = pn.Position;
+				diff = _diff;
+			}
+		}
+		
+		// Lands exactly at range: the nearest node plus the direction times sqrt(maxDistFromNode).
+		return best + diff.normalized * Mathf.Sqrt(maxDistFromNode);
+	}
+	
+	public static void RemoveMover (PathFinder mover) {
+		currentMovers.Remove(mover);
+	}
+	
+	public static void AddMove (PathFinder mover) {
+		currentMovers.Add(mover);
+	}
+	
+	/// <summary>
+	/// Call after blocking nodes so walking movers can re-route; movers with no path are stopped.
+	/// </summary>
+	public static void NodesChanged () {
+		List<PathFinder> toRemove = new List<PathFinder>();
+		foreach (PathFinder mover in currentMovers) {
+			if (mover == null) continue;
+			if (mover.UpdatePath()) {
+				toRemove.Add(mover);
+			}
+		}
+		
+		foreach (PathFinder mover in toRemove) {
+			if (mover != null)
+				mover.StopWalk();
+		}
+	}
+	
+	void CalcPaths () {
+		PathNode.ConnectPoints(sources, maxDistFromNode);
+	}
+	
+}
