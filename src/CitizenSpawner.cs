@@ -16,7 +16,7 @@ public class CitizenSpawner : MonoBehaviour
         // 10-second delay.
         if (transform.childCount < numOfCitizens)
         {
-            Instantiate(citPrefab, transform.position, Quaternion.identity);
+            ((Citizen)Instantiate(citPrefab, transform.position, Quaternion.identity)).transform.parent = transform;
         }
 	}
 }

@@ -202,6 +202,7 @@ public class Logic : MonoBehaviour
                 if(b.Employees > 0)
                 {
                     --b.Employees;
+                    staffedBuildings.Remove(b);
                     Debug.Log("Removed from " + b.name + " Now employs " + b.Employees);
                     MakeVacant(b);
                     break;

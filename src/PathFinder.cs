@@ -25,7 +25,7 @@ public class PathFinder : MonoBehaviour {
 	Vector3 curDest;
 	
 	void Awake () {
-		blockLayers = 1 << LayerMask.NameToLayer("Buildxings");
+		blockLayers = 1 << LayerMask.NameToLayer("Buildings");
 		
 		waypoints = new Queue<Vector3>();
 		// The waypoint loop runs for the object's whole life and idles while the queue is empty.

@@ -178,13 +178,10 @@ public class ScenarioScript : MonoBehaviour {
 			VehiclePath chosenTarg = fbiSpawnPos[Random.Range(0, fbiSpawnPos.Length)];
 			
 			if (agentType == FBIToSpawn.Checkpoint) { // spawn a checkpointing truck
-				// Loops until it finds a path whose flag is true; if no path has isCheckPointed
-				// set, this never ends and freezes the game.
-				while (!chosenTarg.isCheckPointed)
+				// Loops until it finds a path without a checkpoint; reading CheckPoint below marks it,
+				// so the next checkpoint truck picks a different path.
+				while (chosenTarg.isCheckPointed)
 					chosenTarg = fbiSpawnPos[Random.Range(0, fbiSpawnPos.Length)];
-				// The flag is cleared so the next checkpoint truck picks a different path; reading
-				// CheckPoint below sets it back to true.
-				chosenTarg.isCheckPointed = false;
 				FBITruck fbi = Instantiate(fbiPrefab, chosenTarg.transform.position, Quaternion.identity) as FBITruck; // spawn a truck
 				fbi.Init(chosenTarg.CheckPoint, agentType); // send to checkpoint node first
 			} 

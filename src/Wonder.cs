@@ -34,7 +34,7 @@ public class Wonder : Building
     {
         get
         {
-            return buttonTooltip + "\n\nTotal Monoliths built: #/3";
+            return buttonTooltip + "\n\nTotal Monoliths built: " + Logic.monolithCount + "/3";
         }
     }
     #endregion
