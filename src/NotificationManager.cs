@@ -39,7 +39,7 @@ public class NotificationManager : MonoBehaviour {
 		NewNotify(notifyTex[(int)icon], msg, 15, toFocus, isFBI, false);
 	}
 	
-	public static void NewNotify (NotifyIcon icon, string msg, int time, Transform toFocus ) {
+	public static void NewNotify (NotifyIcon icon, string msg, int time = 15, Transform toFocus = null) {
 		bool isFBI = icon == NotifyIcon.FBI || icon == NotifyIcon.FBILvlUp;
 		
 		NewNotify(notifyTex[(int)icon], msg, time, toFocus, isFBI, false);
