@@ -139,6 +139,7 @@ public class Logic : MonoBehaviour
         else
         {
             StopCoroutine("EscapeFollower");
+            justEscaped = false;
         }
 	}
 

@@ -43,6 +43,20 @@ public class RuleTests
     }
 
     [Fact]
+    public void EscapesResumeWhenTheKoolAidRunsOutAgain()
+    {
+        Play();
+        Logic.AddFollowers(5);
+        Logic.koolAid = 0;
+        Do("wait 0.1");
+        Logic.koolAid = 100;
+        Do("wait 0.1");
+        Logic.koolAid = 0;
+        Do("wait 0.1");
+        Assert.Equal(3, Logic.followers);
+    }
+
+    [Fact]
     public void PlaceRefusesShortCashShortKoolAidAndACutRoute()
     {
         Play();
