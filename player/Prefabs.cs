@@ -78,8 +78,7 @@ public static partial class Level
         RobertHut hut = Bldg<RobertHut>("Robert Sentry", 200, 0, 0, 3, "Robert catches runaways and FBI.");
         hut.robertPrefab = rover;
         FBIBriber pr = Bldg<FBIBriber>("PR Agency", 300, 0, 0, 4, "Bribes FBI units in its range.");
-        pr.closeFbiSuspDecTime = 1;
-        pr.cashLostToEachFBIPerSec = 5;
+        pr.closeFbiSuspDecTime = 2;
         pr.moneySignPrefab = sign.transform;
         pr.moneyParticlePrefab = mp;
         Zone("Range", pr.transform, 0, 1, 0, 50, 40, 50, "");

@@ -291,7 +291,7 @@ public class JobTests
         Do("wait 0.5");
         Assert.True(Logic.cash < cash);
         Assert.True(agent.Suspicion < 1);
-        Assert.True(Until(() => agent.isLeaving, 1));
+        Assert.True(Until(() => agent.isLeaving, 2));
         Do("wait 0.1");
         Assert.Empty(All<ParticleFollow>());
         Assert.True(Until(() => agent == null, 20));
