@@ -57,6 +57,35 @@ public class RuleTests
     }
 
     [Fact]
+    public void AbductionsRaiseInterestMoreOnceAlarmedAndMostWithATownAgentNear()
+    {
+        Play();
+        Citizen.isAlarmed = true;
+        Do("point 45 -25", "click");
+        Assert.True(Until(() => Van.passengers == 3, 15));
+        Close(1.2f, Logic.fbiLevel + Logic.FBIInterest);
+        Do("click RETURN TO HQ");
+        Assert.True(Until(() => Van.passengers == 0, 15));
+        Logic.fbiLevel = 2;
+        Logic.FBIInterest = 0;
+        Do("wait 0.1", "point -40 40", "click");
+        Assert.True(Until(() => Van.passengers == 3, 15));
+        Close(3.5f, Logic.fbiLevel + Logic.FBIInterest);
+    }
+
+    [Fact]
+    public void AHelicopterFliesOverTheCompoundAndInvestigatesTheBarn()
+    {
+        Play();
+        Logic.fbiLevel = 9;
+        Do("wait 0.1");
+        FBIHelicopter heli = One<FBIHelicopter>();
+        Assert.True(Until(() => heli == null, 20));
+        Assert.Equal(0.9f.ToString("P"), GameObject.Find("HQ/LifeGauge").GetComponent<TextMesh>().text);
+        Assert.Single(All<FBITruck>());
+    }
+
+    [Fact]
     public void PlaceRefusesShortCashShortKoolAidAndACutRoute()
     {
         Play();
