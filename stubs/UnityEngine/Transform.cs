@@ -16,7 +16,6 @@ namespace UnityEngine
         internal Transform() { }
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
-        public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
 
         public Vector3 position
