@@ -62,7 +62,6 @@ public static partial class Level
         Pic("Van", g, 0.095f, 0.79f, 0.15f, 0.1f, null);
         logic.followerPrefab = follower;
         logic.spawnPos = Obj("FollowerSpawn", null, -12, 1, -20).transform;
-        logic.scenario = scenario;
 
         // Title menu
         GameObject menu = Obj("_MENU", null, 0, 0, 0);
@@ -77,7 +76,6 @@ public static partial class Level
         ms.playerTiltshift = tilt;
         GameObject music = Obj("Music", menu.transform, 0, 0, 0);
         input.musicAudio = music.AddComponent<AudioSource>();
-        input.musicAudio.loop = true;
         input.musicAudio.Play();
         ms.music = music.transform;
         ms.credit1 = Text("Credit1", menu.transform, 0.5f, 0.1f, "A game by the studio");
@@ -142,7 +140,6 @@ public static partial class Level
         foreach (Renderer r in scenario.fbiTownTrucksSpawn)
             r.enabled = false;
         scenario.fbiPrefab = truck;
-        scenario.fbiAgentPrefab = truck;
         scenario.fbiTownPrefab = townAgent;
         scenario.heliPrefab = heli;
         scenario.fbiSpawnPos = new VehiclePath[] {
@@ -179,7 +176,6 @@ public static partial class Level
             beam.renderer.enabled = false;
             mml.targets[i] = beam;
         }
-        ms.climax = climax;
 
         // Endings: the escape road runs west to EndgameDetect, past the endgame checkpoint trucks.
         GameObject eg = Obj("Endgame", null, 0, 0, 0);

@@ -74,7 +74,6 @@ public static partial class Level
         Zone("DropOff", garage.transform, 0, 1, 0, 10, 4, 10, "Recruiter");
         Dorm large = Bldg<Dorm>("Large Dorm", 300, 0, 0, 2, "Beds for 30 more acolytes.");
         large.beds = 30;
-        large.isLarge = true;
         RobertHut hut = Bldg<RobertHut>("Robert Sentry", 200, 0, 0, 3, "Robert catches runaways and FBI.");
         hut.robertPrefab = rover;
         FBIBriber pr = Bldg<FBIBriber>("PR Agency", 300, 0, 0, 4, "Bribes FBI units in its range.");

@@ -19,7 +19,7 @@ public class JobTests
         Do("click United", "type  of the Thirty Golden Suns");
         Assert.Equal("United Blisstonians of the", Logic.playerName);
         Do("click  MUSIC?");
-        Assert.False(Get<AudioSource>("_MENU/Music").isPlaying);
+        Assert.False(Get<AudioSource>("_MENU/Music").enabled);
         Do("click www");
         Assert.Contains("OpenURL http://www.studio.example", Log.ToString());
         Do("click PLAY GAME", "wait 2.5");

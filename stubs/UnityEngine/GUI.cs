@@ -73,17 +73,15 @@ namespace UnityEngine
     {
         public Texture texture;
         public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-        public Rect pixelInset;
 
         public bool HitTest(Vector3 p) { return ScreenRect().Contains(p); }
 
-        // Bottom-left screen rect: viewport position, plus localScale times the screen, plus pixelInset.
+        // Bottom-left screen rect: viewport position, plus localScale times the screen
         internal Rect ScreenRect()
         {
             Vector3 p = transform.position, s = transform.lossyScale;
             float w = s.x * Screen.width, h = s.y * Screen.height;
-            return new Rect(p.x * Screen.width - w / 2 + pixelInset.x, p.y * Screen.height - h / 2 + pixelInset.y,
-                w + pixelInset.width, h + pixelInset.height);
+            return new Rect(p.x * Screen.width - w / 2, p.y * Screen.height - h / 2, w, h);
         }
     }
 

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
@@ -20,19 +19,18 @@ namespace UnityEngine
             return null;
         }
 
-        internal bool Live() { return !destroyed && enabled && go.inScene && go.active; }
+        internal bool Live() { return !destroyed && go.inScene && go.active; }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
         public override Bounds bounds
         {
             get
             {
                 Vector3 s = transform.lossyScale, z = Vector3.Scale(size, s);
-                return new Bounds(transform.position + Vector3.Scale(center, s),
+                return new Bounds(transform.position,
                     new Vector3(Math.Abs(z.x), Math.Abs(z.y), Math.Abs(z.z)));
             }
         }
@@ -51,7 +49,6 @@ namespace UnityEngine
     {
         internal static readonly string[] names = new string[32];
         public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
         internal static void Reset()
