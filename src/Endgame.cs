@@ -38,6 +38,8 @@ public class Endgame : MonoBehaviour
         NotificationManager.ClearStack();
 
         StartCoroutine(MuteEverything(isGood));
+        if (!isGood)
+            StartCoroutine(SetOnFire());
         menuStart.StartCoroutine("BeginEndgame");
     }
 

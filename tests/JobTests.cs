@@ -355,9 +355,13 @@ public class JobTests
     public void Job17_Endings()
     {
         Play();
+        Build("Craft Corner", -12, 16);
+        Vector3[] bldgs = Logic.vacantBldgs.Concat(Logic.staffedBuildings).Select(b => b.transform.position).ToArray();
         GameObject.FindWithTag("End").GetComponent<Endgame>().BeginEnding1(false);
         Do("wait 0.5");
         Assert.Contains("Quickly, Father!", Log.ToString());
+        Assert.NotEmpty(bldgs);
+        Assert.Equal(bldgs, All<ParticleEmitter>().Where(p => p.name == "Fire(Clone)").Select(p => p.transform.position));
         Assert.DoesNotContain("guitext Cash", Screen());
         Do("wait 29");
         Assert.True(Near(Van, 0, -10));

@@ -19,6 +19,7 @@ namespace UnityEngine
         {
             public string kind, text, tooltip;
             public Rect rect;
+            public bool on;
         }
 
         internal static List<Control> drawn = new List<Control>();
@@ -45,7 +46,11 @@ namespace UnityEngine
 
         public static bool Button(Rect r, string text) { return Clicked("Button", r, new GUIContent(text)); }
         public static bool Button(Rect r, GUIContent c) { return Clicked("Button", r, c); }
-        public static bool Toggle(Rect r, bool value, string text) { return Clicked("Toggle", r, new GUIContent(text)) ? !value : value; }
+        public static bool Toggle(Rect r, bool value, string text)
+        {
+            if (Clicked("Toggle", r, new GUIContent(text))) value = !value;
+            return drawn[drawn.Count - 1].on = value;
+        }
         public static void Box(Rect r, GUIContent c) { Draw("Box", r, c); }
         public static void Label(Rect r, string text) { Draw("Label", r, new GUIContent(text)); }
         public static void DrawTexture(Rect r, Texture t) { Draw("Texture", r, new GUIContent(t == null ? "" : t.name)); }

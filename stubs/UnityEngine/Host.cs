@@ -354,7 +354,7 @@ namespace UnityEngine
                 case "rclick":
                     if (arg.Trim() != "")
                     {
-                        GUI.Control c = GUI.drawn.FindLast(x => x.kind != "Texture" && (x.text.TrimStart().StartsWith(arg.Trim()) || x.tooltip.TrimStart().StartsWith(arg.Trim())));
+                        GUI.Control c = GUI.drawn.FindLast(x => x.kind != "Texture" && x.kind != "Label" && (x.text.TrimStart().StartsWith(arg.Trim()) || x.tooltip.TrimStart().StartsWith(arg.Trim())));
                         if (c == null) { Out.WriteLine("click: no control \"" + arg.Trim() + "\""); break; }
                         Input.mousePosition = new Vector3(c.rect.x + c.rect.width / 2, Screen.height - (c.rect.y + c.rect.height / 2), 0);
                     }
@@ -402,7 +402,7 @@ namespace UnityEngine
         {
             Out.WriteLine("screen frame " + frame + " time " + Mathf.F((float)time, "0.##"));
             foreach (GUI.Control c in GUI.drawn)
-                Out.WriteLine("gui " + c.kind + " " + c.rect + " " + Q(c.text) + (c.tooltip != "" ? " tooltip " + Q(c.tooltip) : ""));
+                Out.WriteLine("gui " + c.kind + " " + c.rect + " " + Q(c.text) + (c.kind == "Toggle" ? (c.on ? " on" : " off") : "") + (c.tooltip != "" ? " tooltip " + Q(c.tooltip) : ""));
             Camera cam = Camera.main;
             foreach (GameObject g in scene)
             {
