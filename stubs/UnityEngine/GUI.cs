@@ -81,7 +81,7 @@ namespace UnityEngine
 
         public bool HitTest(Vector3 p) { return ScreenRect().Contains(p); }
 
-        // Bottom-left screen rect: viewport position, plus localScale times the screen
+        // Bottom-left screen rect: viewport position, plus localScale times the screen.
         internal Rect ScreenRect()
         {
             Vector3 p = transform.position, s = transform.lossyScale;
