@@ -180,7 +180,7 @@ public class Logic : MonoBehaviour
         {
             --unemployed;
         }
-        else if(vacantBldgs.Count > 0)
+        else if(vacantBldgs.Exists(b => b.Employees > 0))
         {
             foreach(Building b in vacantBldgs)
             {

@@ -16,7 +16,10 @@ public class RuleTests
         Build("Kool-Aid Factory", 6, 16);
         Factory craft = One<Factory>();
         KoolAidFactory kool = One<KoolAidFactory>();
-        Logic.AddFollowers(5);
+        Logic.AddFollowers(3);
+        Logic.RemoveFollower();
+        Assert.Equal(new[] { 2, 0 }, new[] { kool.Employees, craft.Employees });
+        Logic.AddFollowers(3);
         Assert.Equal(new[] { 3, 2, 0 }, new[] { kool.Employees, craft.Employees, Logic.unemployed });
         Logic.AddFollowers(3);
         Assert.Equal(new[] { 3, 3, 2 }, new[] { kool.Employees, craft.Employees, Logic.unemployed });
@@ -25,6 +28,7 @@ public class RuleTests
         Assert.Equal(new[] { 3, 3, 0 }, new[] { kool.Employees, craft.Employees, Logic.unemployed });
         Logic.RemoveFollower();
         Assert.Equal(new[] { 2, 3 }, new[] { kool.Employees, craft.Employees });
+        Assert.DoesNotContain(kool, Logic.staffedBuildings);
         Logic.RemoveFollower();
         Assert.Equal(new[] { 1, 3 }, new[] { kool.Employees, craft.Employees });
         Assert.Equal(4, Logic.followers);
