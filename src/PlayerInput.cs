@@ -25,6 +25,7 @@ public class PlayerInput : MonoBehaviour {
 	private int terrainLayermask;
 	private bool inputBlocked;
 	public static bool isPaused;
+	private static int pauseToggledFrame;
 	public PauseStuff pauser;
 	private static GameObject pausePanel;
 	private static TiltShift tiltshift;
@@ -258,8 +259,9 @@ public class PlayerInput : MonoBehaviour {
 	
 	void LateUpdate() {
 		
-		// Pausing is disabled during the endgame.
-		if (Input.GetKeyDown(KeyCode.Escape) && !Endgame.endgameActive)
+		// Pausing is disabled during the endgame. An Escape that PauseStuff, on the pause panel, already
+		// took this frame is not taken again, or unpausing would pause at once.
+		if (Input.GetKeyDown(KeyCode.Escape) && !Endgame.endgameActive && pauseToggledFrame != Time.frameCount)
 			TogglePause();
 		
 		if (!isPaused) {
@@ -360,6 +362,7 @@ public class PlayerInput : MonoBehaviour {
 			StopPlacing();
 		// set pause status
 		isPaused=!isPaused;
+		pauseToggledFrame = Time.frameCount;
 		// enable/disable pause GUI
 		pausePanel.SetActiveRecursively(isPaused);
 	}

@@ -42,6 +42,10 @@ public class JobTests
         Do("click PLAY GAME", "wait 1");
         Assert.False(PlayerInput.isPaused);
         Assert.True(Logic.koolAid > kool);
+        Do("key Escape");
+        Assert.True(PlayerInput.isPaused);
+        Do("key Escape");
+        Assert.False(PlayerInput.isPaused);
     }
 
     [Fact]

@@ -443,6 +443,7 @@ namespace UnityEngine
         public static float deltaTime { get { return 0.02f * timeScale; } }
         public static float time { get { return (float)Host.time; } }
         public static float realtimeSinceStartup { get { return (float)Host.realTime; } }
+        public static int frameCount { get { return Host.frame; } }
     }
 
     public static class Debug
