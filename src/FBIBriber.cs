@@ -66,7 +66,7 @@ public class FBIBriber : Building
         base.Update();
 
         // With no bribees the cost is 0, so the branch below still runs whenever cash is above 0.
-        float cashToRemove = bribees.Count > 0 ? cashLostToEachFBIPerSec * Time.deltaTime : 0;
+        float cashToRemove = bribees.Count > 0 ? cashLostToEachFBIPerSec * bribees.Count * Time.deltaTime : 0;
         // When cash can't cover this frame, nothing is drained and every particle's Pause
         // coroutine is restarted.
         if (Logic.cash > cashToRemove)
@@ -90,7 +90,8 @@ public class FBIBriber : Building
                     fbi.Suspicion -= Time.deltaTime / timeLength;
             }
 
-            if (badFBI != null)
+            // Compared as an object, since a destroyed agent equals null.
+            if ((object)badFBI != null)
                 RemoveFBI(badFBI);
 
             Logic.cash -= cashToRemove;

@@ -44,6 +44,19 @@ static class Game
         Assert.True(Until(() => Near(Van, 0, -10), 8));
     }
 
+    /// <summary>A PR Agency built at (0, 18) and the level 4 agent it has started to bribe.</summary>
+    public static FBITruck Bribed()
+    {
+        Play();
+        Logic.cash = 5000;
+        Logic.fbiLevel = 4;
+        Do("wait 0.1");
+        Build("PR Agency", 0, 18);
+        FBITruck agent = One<FBITruck>();
+        Assert.True(Until(() => All<ParticleFollow>().Length == 1, 15));
+        return agent;
+    }
+
     public static void Do(params string[] lines)
     {
         foreach (string line in lines)

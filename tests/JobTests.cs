@@ -283,13 +283,7 @@ public class JobTests
     [Fact]
     public void Job14_Bribing()
     {
-        Play();
-        Logic.cash = 5000;
-        Logic.fbiLevel = 4;
-        Do("wait 0.1");
-        Build("PR Agency", 0, 18);
-        FBITruck agent = One<FBITruck>();
-        Assert.True(Until(() => All<ParticleFollow>().Length == 1, 15));
+        FBITruck agent = Bribed();
         Assert.Same(agent.transform, One<ParticleFollow>().toFollow);
         float cash = Logic.cash;
         Do("wait 0.5");

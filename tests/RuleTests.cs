@@ -90,6 +90,14 @@ public class RuleTests
     }
 
     [Fact]
+    public void ABribeeDestroyedInRangeLeavesTheBriber()
+    {
+        Object.Destroy(Bribed().gameObject);
+        Do("wait 0.3", "point 0 18", "click", "wait 1.5");
+        Assert.EndsWith("Spending " + 0f.ToString("c0") + " per second bribing FBI", Get<GUIText>("LogicGUI/HudInfoPanel/Desc").text.Replace('\n', ' '));
+    }
+
+    [Fact]
     public void PlaceRefusesShortCashShortKoolAidAndACutRoute()
     {
         Play();
