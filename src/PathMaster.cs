@@ -85,8 +85,7 @@ public class PathMaster : MonoBehaviour {
 	static public List<Vector3> GetPathFrom (Vector3 start, Vector3 end, float castRadius) {
 		// Pulls an out-of-reach end point to the edge of the nearest valid node's range.
 		end = MakeValidPoint(end);
-		// Temporary start and end nodes are added to the graph on every call and never removed,
-		// only marked blocked.
+		// Temporary start and end nodes join the graph for this search and leave it right after.
 		PathNode node1 = (PathNode) Instantiate(nodePrefabS, start, Quaternion.identity);
 		PathNode node2 = (PathNode) Instantiate(nodePrefabS, end, Quaternion.identity);
 		
@@ -102,6 +101,8 @@ public class PathMaster : MonoBehaviour {
 		
 		solvedPath.Clear();
 		solvedPath = AStarHelper.Calculate<PathNode>(sources[closestToStartIndex], sources[closestToEndIndex], castRadius);
+		PathNode.RemoveNode(sources, node1);
+		PathNode.RemoveNode(sources, node2);
 		if (solvedPath == null) {
 			solvedPath = new List<PathNode>();
 			return null;
@@ -117,10 +118,6 @@ public class PathMaster : MonoBehaviour {
 			last = n.Position;
 			path.Add(n.Position);
 		}
-		
-		// Blocked so later searches do not route through these temporary nodes.
-		node1.isBlocked = true;
-		node2.isBlocked = true;
 		
 		return path;
 	}

@@ -131,5 +131,17 @@ public class PathNode : MonoBehaviour, IPathNode<PathNode> {
 		nodes.Add(nodeToAdd);
 		return nodes;
 	}
+	
+	/// <summary>
+	/// Unlinks a node that AddNode added from every node in the list, takes it out and destroys it.
+	/// </summary>
+	public static void RemoveNode (List<PathNode> nodes, PathNode nodeToRemove) {
+		nodes.Remove(nodeToRemove);
+		foreach (PathNode n in nodes) {
+			n.connections.Remove(nodeToRemove);
+			n.cantSee.Remove(nodeToRemove);
+		}
+		Destroy(nodeToRemove.gameObject);
+	}
 
 }

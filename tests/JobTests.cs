@@ -439,6 +439,7 @@ public class JobTests
     public void Job21_Pathfinding()
     {
         Play();
+        int nodes = All<PathNode>().Length;
         Do("point 0 20", "click");
         bool inBarn = false;
         Assert.True(Until(() =>
@@ -448,5 +449,6 @@ public class JobTests
             return Near(Van, 0, 20);
         }, 15));
         Assert.False(inBarn);
+        Assert.Equal(nodes, All<PathNode>().Length);
     }
 }
