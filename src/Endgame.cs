@@ -30,7 +30,7 @@ public class Endgame : MonoBehaviour
     /// Stops Logic, raises the blockers and clears notifications before the audio and dialog start.
     /// isGood picks the escape or the loss script.
     /// </summary>
-    public void BeginEnding1(bool isGood)
+    public void BeginEnding(bool isGood)
     {
         GameObject.Find("LogicGUI").GetComponent<Logic>().enabled = false;
         endgameActive = true;

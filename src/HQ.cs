@@ -87,7 +87,7 @@ public class HQ : Building
             health.text = investigationProgress.ToString("P");
 
             if (investigationProgress <= 0)
-                GameObject.FindWithTag("End").GetComponent<Endgame>().BeginEnding1(false);
+                GameObject.FindWithTag("End").GetComponent<Endgame>().BeginEnding(false);
         }
 
         // The agent is removed whether or not the endgame is active.

@@ -108,7 +108,7 @@ public class MonolithClimax : MonoBehaviour {
 		
 		doomsdayClock.transform.Translate(0, 2, 0);
 		
-		GameObject.FindWithTag("End").GetComponent<Endgame>().BeginEnding1(true);
+		GameObject.FindWithTag("End").GetComponent<Endgame>().BeginEnding(true);
 	}
 	
 	void TurnOnMonolithBeams () {

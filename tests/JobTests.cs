@@ -355,7 +355,7 @@ public class JobTests
         Play();
         Build("Craft Corner", -12, 16);
         Vector3[] bldgs = Logic.vacantBldgs.Concat(Logic.staffedBuildings).Select(b => b.transform.position).ToArray();
-        GameObject.FindWithTag("End").GetComponent<Endgame>().BeginEnding1(false);
+        GameObject.FindWithTag("End").GetComponent<Endgame>().BeginEnding(false);
         Do("wait 0.5");
         Assert.Contains("Quickly, Father!", Log.ToString());
         Assert.NotEmpty(bldgs);

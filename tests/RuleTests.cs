@@ -172,7 +172,7 @@ public class RuleTests
         Play();
         Notification[] before = NotificationManager.notes.ToArray();
         Assert.NotEmpty(before);
-        GameObject.FindWithTag("End").GetComponent<Endgame>().BeginEnding1(false);
+        GameObject.FindWithTag("End").GetComponent<Endgame>().BeginEnding(false);
         Do("wait 0.1");
         Assert.All(before, n => Assert.True(n == null));
         Assert.StartsWith("Quickly, Father!", Assert.Single(NotificationManager.notes).message.text);
