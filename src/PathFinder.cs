@@ -105,7 +105,6 @@ public class PathFinder : MonoBehaviour {
 					continue;
 				
 				pathPos = newPath.ToArray();
-				pathPos = newPath.ToArray();
 				
 				isCircular = false;
 				curPath = 0;
@@ -171,9 +170,8 @@ public class PathFinder : MonoBehaviour {
 		for (int i=curPath; i < pathPos.Length-1; i++) {
 			float dist = (pathPos[i + 1] - pathPos[i]).magnitude;
 			Ray dir = new Ray(pathPos[i], pathPos[i + 1] - pathPos[i]);
-			bool heyyyy = Physics.Raycast(dir, dist, blockLayers);
 			
-			if (heyyyy) {
+			if (Physics.Raycast(dir, dist, blockLayers)) {
 				StopCoroutine("WalkPath");
 				
 				List<Vector3> newPath = PathMaster.GetPathFrom(transform.position, curDest);
