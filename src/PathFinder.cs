@@ -93,7 +93,7 @@ public class PathFinder : MonoBehaviour {
 				}
 			}
 			
-			PathMaster.AddMove(this);
+			PathMaster.AddMover(this);
 			
 			while (waypoints.Count > 0) {
 				curDest = waypoints.Dequeue();

@@ -86,14 +86,14 @@ public class PathMaster : MonoBehaviour {
 		// Pulls an out-of-reach end point to the edge of the nearest valid node's range.
 		end = MakeValidPoint(end);
 		// Temporary start and end nodes join the graph for this search and leave it right after.
-		PathNode node1 = (PathNode) Instantiate(nodePrefabS, start, Quaternion.identity);
-		PathNode node2 = (PathNode) Instantiate(nodePrefabS, end, Quaternion.identity);
+		PathNode startNode = (PathNode) Instantiate(nodePrefabS, start, Quaternion.identity);
+		PathNode endNode = (PathNode) Instantiate(nodePrefabS, end, Quaternion.identity);
 		
-		sources = PathNode.AddNode(sources, node1, maxDistFromNode);
-		sources = PathNode.AddNode(sources, node2, maxDistFromNode);
+		sources = PathNode.AddNode(sources, startNode, maxDistFromNode);
+		sources = PathNode.AddNode(sources, endNode, maxDistFromNode);
 		
-		int closestToStartIndex = sources.IndexOf(node1);
-		int closestToEndIndex = sources.IndexOf(node2);
+		int closestToStartIndex = sources.IndexOf(startNode);
+		int closestToEndIndex = sources.IndexOf(endNode);
 		
 		if (closestToStartIndex == -1 || closestToEndIndex == -1) {
 			return null;
@@ -101,8 +101,8 @@ public class PathMaster : MonoBehaviour {
 		
 		solvedPath.Clear();
 		solvedPath = AStarHelper.Calculate<PathNode>(sources[closestToStartIndex], sources[closestToEndIndex], castRadius);
-		PathNode.RemoveNode(sources, node1);
-		PathNode.RemoveNode(sources, node2);
+		PathNode.RemoveNode(sources, startNode);
+		PathNode.RemoveNode(sources, endNode);
 		if (solvedPath == null) {
 			solvedPath = new List<PathNode>();
 			return null;
@@ -130,8 +130,8 @@ public class PathMaster : MonoBehaviour {
 		foreach (PathNode pn in sources) {
 			if (pn.Invalid) continue;
 			
-			Vector3 _diff = pos - pn.Position;
-			float nDist = _diff.sqrMagnitude;
+			Vector3 nDiff = pos - pn.Position;
+			float nDist = nDiff.sqrMagnitude;
 			
 			//still usable?
 			if (nDist < maxDistFromNode)
@@ -140,7 +140,7 @@ public class PathMaster : MonoBehaviour {
 			if (nDist < dist) {
 				dist = nDist;
 				best = pn.Position;
-				diff = _diff;
+				diff = nDiff;
 			}
 		}
 		
@@ -152,7 +152,7 @@ public class PathMaster : MonoBehaviour {
 		currentMovers.Remove(mover);
 	}
 	
-	public static void AddMove (PathFinder mover) {
+	public static void AddMover (PathFinder mover) {
 		currentMovers.Add(mover);
 	}
 	
