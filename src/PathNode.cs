@@ -79,8 +79,6 @@ public class PathNode : MonoBehaviour, IPathNode<PathNode> {
     }
 	
 	public static void ConnectPoints (List<PathNode> nodes, float maxSqDistFromNode) {
-		int counter = 0;
-		
 		// Links reach 3 times the squared range, about 1.73 times the distance.
 		maxSqDistFromNode *= 3;
 		
@@ -107,8 +105,6 @@ public class PathNode : MonoBehaviour, IPathNode<PathNode> {
 					n.cantSee.Add(m);
 				}
 			}
-			
-			counter++;
 		}
 	}
 	
