@@ -9,7 +9,7 @@ public class NodeZone : MonoBehaviour {
 	public PathNode nodePrefab;
 	List<PathNode> nodes;
 	float xStart;
-	float yStart;
+	float zStart;
 	float distBetween;
 	
 	int numHorizNodes;
@@ -24,11 +24,11 @@ public class NodeZone : MonoBehaviour {
 		// Centres the grid on the zone, for example 3 nodes at spacing 9 start 9 units left of
 		// centre.
 		xStart = transform.position.x - (numHorizNodes-1) * distBetween/2;
-		yStart = transform.position.z - (numVertNodes-1) * distBetween/2;
+		zStart = transform.position.z - (numVertNodes-1) * distBetween/2;
 		
 		for (int j=0; j<numVertNodes; j++) {
 			for (int i=0; i<numHorizNodes; i++) {
-				PathNode newNode = (PathNode) Instantiate(nodePrefab, new Vector3(xStart + i * distBetween, 0, yStart + j * distBetween), Quaternion.identity);
+				PathNode newNode = (PathNode) Instantiate(nodePrefab, new Vector3(xStart + i * distBetween, 0, zStart + j * distBetween), Quaternion.identity);
 				nodes.Add(newNode);
 				newNode.transform.parent = transform;
 			}
@@ -40,9 +40,9 @@ public class NodeZone : MonoBehaviour {
 	public void BlockNodes (Bounds newBdg, Vector3 centre) {		
 		// Only node indices lying inside the bounds are blocked: min rounds up, max rounds down.
 		int xMin = Mathf.CeilToInt((newBdg.min.x + centre.x - xStart) / distBetween);
-		int zMin = Mathf.CeilToInt((newBdg.min.z + centre.z - yStart) / distBetween);
+		int zMin = Mathf.CeilToInt((newBdg.min.z + centre.z - zStart) / distBetween);
 		int xMax = Mathf.FloorToInt((newBdg.max.x + centre.x - xStart) / distBetween);
-		int zMax = Mathf.FloorToInt((newBdg.max.z + centre.z - yStart) / distBetween);
+		int zMax = Mathf.FloorToInt((newBdg.max.z + centre.z - zStart) / distBetween);
 		
 		Debug.Log(centre);
 		for (int j=zMin; j<=zMax; j++) {
