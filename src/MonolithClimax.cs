@@ -21,7 +21,7 @@ public class MonolithClimax : MonoBehaviour {
 	public static bool climaxing = false;
 	
 	MonolithMothershipLight mothershipLight;
-	Light mothershipLight2;
+	Light buildingLight;
 	
 	public Transform music;
 	
@@ -32,7 +32,7 @@ public class MonolithClimax : MonoBehaviour {
 		doomsdayClock = transform.Find("VictoryTimer");
 		clock = transform.Find("VictoryTimer/Clock").guiText;
 		mothershipLight = transform.Find("MothershipLight").GetComponent<MonolithMothershipLight>();
-		mothershipLight2 = transform.Find("MothershipLight/BuildingLight").light;
+		buildingLight = transform.Find("MothershipLight/BuildingLight").light;
 	}
 	
 	void WaitForMonoliths () {
@@ -93,7 +93,7 @@ public class MonolithClimax : MonoBehaviour {
 			if (t < timeLength/4 && !stage3) {
 				clock.audio.Play();
 				mothershipLight.light.enabled = true;
-				mothershipLight2.enabled = true;
+				buildingLight.enabled = true;
 				TurnOnMonolithBeams();
 				stage3 = true;
 			}
@@ -127,7 +127,7 @@ public class MonolithClimax : MonoBehaviour {
 		
 		while (t < 1) {
 			yield return 0;
-			t += Time.deltaTime / 1.0f;
+			t += Time.deltaTime;
 			doomsdayClock.transform.position = Vector3.Lerp(start, end, t);
 		}
 	}
