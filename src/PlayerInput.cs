@@ -145,11 +145,11 @@ public class PlayerInput : MonoBehaviour {
 						} 
 						else if ( buttons[i].prereqFBILevel <= Logic.fbiLevel ) 
 						{
-							string btnText2 = "$"+buttons[i].cashCost+"\n";
+							string boxText = "$"+buttons[i].cashCost+"\n";
 							if (buttons[i].koolCost > 0)
-								btnText2 += buttons[i].koolCost+"L";
+								boxText += buttons[i].koolCost+"L";
 							GUI.Box(new Rect(32+i*96, Screen.height - 72, 96, 72), 
-								new GUIContent(btnText2, buttons[i].buttonIcon , btnText) );
+								new GUIContent(boxText, buttons[i].buttonIcon , btnText) );
 						}
 					}
 				}
@@ -205,13 +205,13 @@ public class PlayerInput : MonoBehaviour {
 			Logic.playerName = GUI.TextField(new Rect(Screen.width/2-128, Screen.height*(.77f) - 105, 256, 32),Logic.playerName, 26);
 			
 			// toggle music
-			bool myTog = GUI.Toggle(new Rect(Screen.width*.51f, Screen.height*.77f - 64, 96, 16), musicToggle, " MUSIC?");
+			bool newMusicToggle = GUI.Toggle(new Rect(Screen.width*.51f, Screen.height*.77f - 64, 96, 16), musicToggle, " MUSIC?");
 				
 			// The toggle is compared with the stored state so music is started or stopped only on
 			// the frame the value changes, not every GUI pass.
-			if (myTog != musicToggle) 
+			if (newMusicToggle != musicToggle) 
 			{
-				musicToggle = myTog;
+				musicToggle = newMusicToggle;
 				if (musicToggle) 
 				{
 					musicAudio.enabled = true;
@@ -225,11 +225,11 @@ public class PlayerInput : MonoBehaviour {
 			}
 				
 			// gfx toggle
-			bool myTog2 = GUI.Toggle(new Rect(Screen.width*.51f+96, Screen.height*.77f - 64, 96, 16), gfxToggle, " HQ GFX?");
+			bool newGfxToggle = GUI.Toggle(new Rect(Screen.width*.51f+96, Screen.height*.77f - 64, 96, 16), gfxToggle, " HQ GFX?");
 			
-			if (myTog2 != gfxToggle) 
+			if (newGfxToggle != gfxToggle) 
 			{
-				gfxToggle = myTog2;
+				gfxToggle = newGfxToggle;
 				if (gfxToggle) 
 				{
 					QualitySettings.currentLevel = QualityLevel.Good;
