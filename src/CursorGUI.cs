@@ -12,11 +12,11 @@ public class CursorGUI : MonoBehaviour
     public Texture2D cursorHover;
     public Texture2D cursorClick;
     public Texture2D cursorSelected;
-    public static Texture2D cCu;
-    public static Texture2D cNo;
-    public static Texture2D cHo;
-    public static Texture2D cCl;
-    public static Texture2D cSe;
+    public static Texture2D curTex;
+    public static Texture2D normalTex;
+    public static Texture2D hoverTex;
+    public static Texture2D clickTex;
+    public static Texture2D selectedTex;
     public GUIText clickTip_;
     public static GUIText clickTip;
 
@@ -29,11 +29,11 @@ public class CursorGUI : MonoBehaviour
         currentCursor = cursorNormal;
         // Static copies of the textures let the static UpdateCursor run; they are null until Start
         // has run.
-        cCu = currentCursor;
-        cNo = cursorNormal;
-        cHo = cursorHover;
-        cCl = cursorClick;
-        cSe = cursorSelected;
+        curTex = currentCursor;
+        normalTex = cursorNormal;
+        hoverTex = cursorHover;
+        clickTex = cursorClick;
+        selectedTex = cursorSelected;
         clickTip = clickTip_;
     }
 
@@ -62,7 +62,7 @@ public class CursorGUI : MonoBehaviour
         float x = Input.mousePosition.x;
         // GUI space has y going down, while mouse position has y going up.
         float y = Screen.height - Input.mousePosition.y;
-        GUI.DrawTexture(new Rect(x, y, 48, 48), cCu);
+        GUI.DrawTexture(new Rect(x, y, 48, 48), curTex);
     }
 
     public static void ModeChange(CursorGUI.cursorMode m)
@@ -81,19 +81,19 @@ public class CursorGUI : MonoBehaviour
         switch(mode)
         {
             case CursorGUI.cursorMode.Normal:
-                cCu = cNo;
+                curTex = normalTex;
                 clickTip.text = string.Empty;
                 break;
             case CursorGUI.cursorMode.Hover:
-                cCu = cHo;
+                curTex = hoverTex;
                 clickTip.text = "[LEFT-CLICK] to select.";
                 break;
             case CursorGUI.cursorMode.Click:
-                cCu = cCl;
+                curTex = clickTex;
                 clickTip.text = string.Empty;
                 break;
             case CursorGUI.cursorMode.Selected:
-                cCu = cSe;
+                curTex = selectedTex;
                 if(PlayerInput.placing != null && PlayerInput.placing.KeepPlacing)
                 {
                     clickTip.text = "[LEFT-CLICK] to place, [SHIFT-CLICK] to set waypoints, [RIGHT-CLICK] to cancel.";
