@@ -80,9 +80,9 @@ public class MenuStart : MonoBehaviour
             playerCam.transform.position = GameObject.Find("HQ").transform.position + Vector3.forward *25 + Vector3.right*10 + Vector3.up * playerCam.transform.position.y;
         }
 
-        Vector3 mC = menuCam.transform.position;
-        Quaternion mR = menuCam.transform.rotation;
-        float mF = menuCam.camera.fov;
+        Vector3 menuPos = menuCam.transform.position;
+        Quaternion menuRot = menuCam.transform.rotation;
+        float menuFov = menuCam.camera.fov;
 
         yield return 0;
         credit1.enabled = false;
@@ -94,9 +94,9 @@ public class MenuStart : MonoBehaviour
             
             yield return null;
             t += Time.deltaTime/2;
-            menuCam.transform.position = Vector3.Lerp(mC, playerCam.transform.position, t);
-            menuCam.transform.rotation = Quaternion.Slerp(mR, playerCam.transform.rotation, t);
-            menuCam.camera.fov = Mathf.Lerp(mF, playerCam.camera.fov, t);
+            menuCam.transform.position = Vector3.Lerp(menuPos, playerCam.transform.position, t);
+            menuCam.transform.rotation = Quaternion.Slerp(menuRot, playerCam.transform.rotation, t);
+            menuCam.camera.fov = Mathf.Lerp(menuFov, playerCam.camera.fov, t);
         }
         menuCam.transform.position = playerCam.transform.position;
         menuCam.transform.rotation = playerCam.transform.rotation;
