@@ -64,7 +64,7 @@ public class ScenarioScript : MonoBehaviour {
 	
 	IEnumerator ScenarioFBIWave() {
 		
-		while (1 == 1) {
+		while (true) {
 			// Only the level reached when polled is handled; if the level skips a value, that
 			// wave's case never runs.
 			if (fbiWave != Logic.fbiLevel) {
