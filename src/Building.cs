@@ -126,7 +126,6 @@ public abstract class Building : MonoBehaviour, ISelectable, IPlaceable
 
     protected virtual void Update()
     {
-        return;
     }
 
     /// <summary>

@@ -40,7 +40,6 @@ public class Dorm : Building
     protected override void Awake()
     {
         base.Awake();
-        return;
     }
 
     #region Child Overridables
