@@ -75,9 +75,9 @@ public class FBIBriber : Building
             // Suspicion drops by deltaTime / (closeFbiSuspDecTime × count) per frame. With 30 and
             // 2 bribees, that is 1 point over 60 seconds.
             float timeLength = closeFbiSuspDecTime * bribees.Count;
-            foreach(var value in moneyParticles)
+            foreach(var pair in moneyParticles)
             {
-                value.Value.Thin(bribees.Count > 1);
+                pair.Value.Thin(bribees.Count > 1);
             }
 
             foreach (FBI fbi in bribees)
@@ -108,10 +108,10 @@ public class FBIBriber : Building
         }
         else
         {
-            foreach (var value in moneyParticles)
+            foreach (var pair in moneyParticles)
             {
-                value.Value.StopCoroutine("Pause");
-                value.Value.StartCoroutine("Pause");
+                pair.Value.StopCoroutine("Pause");
+                pair.Value.StartCoroutine("Pause");
             }
         }
     }
